@@ -19,7 +19,7 @@ namespace Tests
         public EntryPointTests()
         {
             PluginContext.Log = _log;
-            PluginContext.Operations = new Operations(() => new Terminal());
+            PluginContext.Operations = new Host();
         }
 
         [Fact]
@@ -39,7 +39,7 @@ namespace Tests
         [Fact]
         public void FailingStartIsLoggedAndThePluginStillUnloads()
         {
-            PluginContext.Operations = new Operations(() => throw new InvalidOperationException("no terminal"));
+            PluginContext.Operations = new Host { Failing = true };
 
             var plugin = new EntryPoint();
             plugin.Dispose();
@@ -93,29 +93,17 @@ namespace Tests
             public void Warn(string message) => Lines.Add("Warn: " + message);
         }
 
-        private sealed class Operations : IOperations
+        private sealed class Host : IOperations, ITerminal, IRestaurant
         {
-            private readonly Func<ITerminal> _terminal;
-
-            public Operations(Func<ITerminal> terminal)
-            {
-                _terminal = terminal;
-            }
-
-            public ITerminal GetHostTerminal() => _terminal();
-            public IRestaurant GetHostRestaurant() => new Restaurant();
-        }
-
-        private sealed class Terminal : ITerminal
-        {
+            public bool Failing { get; set; }
             public Guid Id { get; } = Guid.NewGuid();
             public string Name => "Bar 2";
-        }
-
-        private sealed class Restaurant : IRestaurant
-        {
-            public string Name => "Cafe Central";
+            string IRestaurant.Name => "Cafe Central";
             public string DepartmentCode => "D-17";
+
+            public ITerminal GetHostTerminal() =>
+                Failing ? throw new InvalidOperationException("no terminal") : this;
+            public IRestaurant GetHostRestaurant() => this;
         }
 
         private sealed class Subscription : IDisposable
